@@ -22,6 +22,7 @@ public class MainController : MonoBehaviour {
 	public GameObject mainController;
 	public AudioClip tipSound;
 	private GameObject actualPanel;
+	private bool tipAnimating;
 
 	void Start() 
 	{
@@ -81,7 +82,12 @@ public class MainController : MonoBehaviour {
 	{
 		StartAppWrapper.removeBanner( StartAppWrapper.BannerPosition.TOP );
 		StartCoroutine (activeTrivia ());
-		StartCoroutine (tipAnimation ());
+		// One hint loop serves every visit to the quiz; entering again starts no other.
+		if (!tipAnimating)
+		{
+			tipAnimating = true;
+			StartCoroutine (tipAnimation ());
+		}
 	}
 
 	IEnumerator activeTrivia()

@@ -79,12 +79,14 @@ public class ScreenshotController : MonoBehaviour
     }
 
     /// <summary>
-    /// Skips the trophy check and the capture. The deduction inside sharePhotoFacebook still
-    /// applies on device.
+    /// Skips the capture and shares the last screenshot, with the same trophy check.
     /// </summary>
     public void askFriend()
     {
-        StartCoroutine(sharePhotoFacebook());
+        if (PlayerPrefs.GetInt("Trofeos") >= tipShare)
+        {
+            StartCoroutine(sharePhotoFacebook());
+        }
     }
 
     private IEnumerator sharePhotoFacebook()
@@ -111,15 +113,18 @@ public class ScreenshotController : MonoBehaviour
             intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 
             AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+            // The receiving app can't read a path in this app's files, so the image is shared
+            // through the media store's content URI.
+            string imageUri = new AndroidJavaClass("android.provider.MediaStore$Images$Media").CallStatic<string>("insertImage",
+                currentActivity.Call<AndroidJavaObject>("getContentResolver"), destination, "PlayerQuiz", "PlayerQuiz");
 
-            AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + destination);
+            AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", imageUri);
 
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "SUBJECT");
             intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
-
-            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 
             AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Help Me");
             currentActivity.Call("startActivity", jChooser);

@@ -432,7 +432,8 @@ namespace UnityEngine
         {
         }
 
-        public T CallStatic<T>(string method, params object[] args) => (T)(object)new AndroidJavaObject(text + Describe(method, args));
+        // A string result is the call's text, as an object's would be.
+        public T CallStatic<T>(string method, params object[] args) => (T)(typeof(T) == typeof(string) ? text + Describe(method, args) : (object)new AndroidJavaObject(text + Describe(method, args)));
 
         public T GetStatic<T>(string field) => typeof(T) == typeof(string) ? (T)(object)field : (T)(object)new AndroidJavaObject(text + "." + field);
     }

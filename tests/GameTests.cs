@@ -63,6 +63,11 @@ public class GameTests
         Assert.Contains("TipButton\n", Screen);
         Engine.Run(5);
         Assert.Contains("TipButton <Animate>", Screen);
+        Engine.Back();
+        Engine.Run(0.1);
+        Engine.Click("Play");
+        Engine.Run(5.5);
+        Assert.DoesNotContain("<Animate>", Screen);
     }
 
     [Fact]
@@ -206,7 +211,11 @@ public class GameTests
         Tap("Play", "TipButton", "Screenshot");
         Assert.False(File.Exists(file));
         PlayerPrefs.SetInt("Trofeos", 5);
+        var phone = new StringWriter();
+        System.Console.SetOut(phone);
         Tap("Screenshot");
+        Assert.Contains("EXTRA_STREAM", phone.ToString());
+        Assert.DoesNotContain("file://", phone.ToString());
         Assert.Contains("Team1[Barcelona]", File.ReadAllText(file));
         Assert.DoesNotContain("TipsPanel", File.ReadAllText(file));
         Assert.Contains("TipsPanel", Screen);
