@@ -42,7 +42,6 @@ public class LanguageController : MonoBehaviour
 
     private IEnumerator LoadLanguage()
     {
-        WWW www = null;
         Debug.Log("loading file");
         TextAsset file = (TextAsset)Resources.Load<TextAsset>("Idiomas");
         yield return file;

@@ -393,10 +393,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
     }
 
-    public class WWW
-    {
-    }
-
     public static class Random
     {
         private static readonly System.Random random = new System.Random();
