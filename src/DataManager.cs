@@ -79,11 +79,11 @@ public class DataManager : MonoBehaviour
     /// </summary>
     private IEnumerator LoadTeams()
     {
-        TextAsset file = (TextAsset)Resources.Load<TextAsset>("Players");
+        TextAsset file = Resources.Load<TextAsset>("Players");
         yield return file;
-        Debug.Log("Loaded following JSON string" + (file).text);
+        Debug.Log("Loaded following JSON string" + file.text);
 
-        var json = JSONObject.Parse((file).text);
+        var json = JSONObject.Parse(file.text);
         JSONArray data = json.GetArray("Jugadores");
 
         Debug.Log("Cantidad de jugadores" + data.Length);
@@ -91,13 +91,13 @@ public class DataManager : MonoBehaviour
         for (int i = 0; i < data.Length; i++)
         {
             Player newPlayer = new Player();
-            newPlayer.setName((data[i].Obj.GetString("Apellido")));
+            newPlayer.setName(data[i].Obj.GetString("Apellido"));
             JSONArray teams = data[i].Obj.GetArray("Equipos");
             for (int z = 0; z < teams.Length; z++)
             {
                 // ToString on a JSON string value keeps its quotes, so they are stripped: "Club"
                 // with quotes becomes Club.
-                newPlayer.setTeam(((teams[z].ToString()).Replace("\"", string.Empty)));
+                newPlayer.setTeam(teams[z].ToString().Replace("\"", string.Empty));
             }
 
             newPlayer.setNameTip(data[i].Obj.GetString("Nombre"));

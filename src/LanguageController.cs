@@ -43,11 +43,11 @@ public class LanguageController : MonoBehaviour
     private IEnumerator LoadLanguage()
     {
         Debug.Log("loading file");
-        TextAsset file = (TextAsset)Resources.Load<TextAsset>("Idiomas");
+        TextAsset file = Resources.Load<TextAsset>("Idiomas");
         yield return file;
-        Debug.Log("Loaded following JSON string" + (file).text);
+        Debug.Log("Loaded following JSON string" + file.text);
 
-        var json = JSONObject.Parse((file).text);
+        var json = JSONObject.Parse(file.text);
         JSONArray ls = json.GetArray("Idiomas");
         Debug.Log("Cantidad de idiomas" + ls.Length);
 
@@ -83,7 +83,7 @@ public class LanguageController : MonoBehaviour
 
         for (int z = 0; z < words.Count; z++)
         {
-            words[z].text =  (languages[i].palabras[z]).ToString().Replace("\"", string.Empty);
+            words[z].text = languages[i].palabras[z].Replace("\"", string.Empty);
         }
     }
 
@@ -92,7 +92,7 @@ public class LanguageController : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         for (int z = 0; z < words.Count; z++)
         {
-            words[z].text =  (languages[i].palabras[z]).ToString().Replace("\"", string.Empty);
+            words[z].text = languages[i].palabras[z].Replace("\"", string.Empty);
         }
     }
 }
