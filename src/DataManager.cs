@@ -155,22 +155,22 @@ public class DataManager : MonoBehaviour
         {
 
             nivel.text = (level + 1).ToString();
-            Player answer = playersList[level];
-            actualPlayer = answer.getName();
+            Player player = playersList[level];
+            actualPlayer = player.getName();
             this.answer.answer = actualPlayer.ToLower();
 
             // teams must hold at least as many Image slots as this player has clubs, or the
             // indexing throws.
-            for (int i = 0; i < answer.getTeamLength(); i++)
+            for (int i = 0; i < player.getTeamLength(); i++)
             {
-                teams[i].overrideSprite = Resources.Load<Sprite>("Escudos/" + answer.getTeams(i));
+                teams[i].overrideSprite = Resources.Load<Sprite>("Escudos/" + player.getTeams(i));
                 teams[i].transform.FindChild("Flecha").gameObject.SetActive(true);
                 var color = teams[i].color;
                 color.a = 255f;
                 teams[i].color = color;
 
                 // The last crest drops its arrow, so arrows only sit between consecutive clubs.
-                if(i == answer.getTeamLength()-1)
+                if(i == player.getTeamLength()-1)
                 {
                     teams[i].transform.FindChild("Flecha").gameObject.SetActive(false);
                 }
